@@ -1,0 +1,5 @@
+/// <summary>
+/// The type of HighScore._manhinh, which nothing reads.
+/// </summary>
+public enum ManHinh {
+}
