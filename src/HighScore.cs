@@ -127,7 +127,7 @@ public class HighScore : MonoBehaviour {
 					.Select(x => (string) x.Attribute("count").Value)
 						.ToList()[0];
 			count = int.Parse(str_count);
-			countpage = count / 30;
+			countpage = (count + 29) / 30;
 			StartCoroutine(GetMyScore(url_myscore+mark));
 
 
