@@ -355,5 +355,9 @@ public static class Scenes
         thrower.check = Obj("Check", thrower.gameObject).transform;
         thrower.radiusAttack = 4;
         thrower.whatIsAttack = 1 << PlayerLayer;
+        var shot = new GameObject("Short", typeof(ShortScript), typeof(Rigidbody2D), typeof(KillerPlayer));
+        shot.GetComponent<ShortScript>().speed = 3;
+        Box(shot, 0.3f, 0.3f, true);
+        thrower.Short = Engine.MakePrefab(shot);
     }
 }

@@ -21,7 +21,7 @@ public class BrickScript : MonoBehaviour {
 						iTween.MoveTo (this.gameObject, iTween.Hash ("y", pos.y + 0.3f, "time", 0.1f, "easeType", iTween.EaseType.linear));
 						StartCoroutine (StartEffect ());
 						// During that last 0.2s, anything tagged Monter that touches the brick
-						// gets ApplyDamage.
+						// takes damage through PlayerAttack.
 						destroy = true;
 						//Will Destroy
 						Destroy (this.gameObject, 0.2f);
@@ -56,7 +56,7 @@ public class BrickScript : MonoBehaviour {
 	{
 		if (destroy && coll.gameObject.tag == "Monter") {
 			
-			coll.gameObject.SendMessage("ApplyDamage",10.0f);
+			coll.gameObject.SendMessage("PlayerAttack",10);
 		}
 	}
 }

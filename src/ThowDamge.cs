@@ -49,7 +49,7 @@ public class ThowDamge : MonoBehaviour {
                 GameObject short1 = Instantiate(Short, attack.transform.position, Quaternion.identity) as GameObject;
                 if (gameObject.transform.localScale.x < 0)
                 {
-                    // The spawned shot must handle UpdageVelocity; false is sent when facing left.
+                    // The spawned shot must handle UpdageVelocity; false is sent when facing right.
                     short1.SendMessage("UpdageVelocity", false);
                 }
                 else

@@ -15,7 +15,7 @@ public class TrapScript : MonoBehaviour {
             print(other.gameObject.GetComponent<DemoScene>().Health);
             // Every player contact deals 1 through GameManager's EnemyAttack, with no cooldown
             // here.
-            levelManager.SendMessage("EnemyAttack",1f);
+            levelManager.SendMessage("EnemyAttack",1);
              
         }
     }
