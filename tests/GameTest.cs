@@ -38,7 +38,7 @@ public abstract class GameTest : IDisposable
     {
         Run("PlayClick", "wait 1.5", "level " + level);
         while (Engine.scene != Utils.GAME_PLAY_SCENE_NAME) Engine.Step(1 / 60f);
-        Engine.Step(1 / 60f);
+        Program.Wait(2 / 60f);
         return Find<DemoScene>();
     }
 

@@ -47,7 +47,7 @@ namespace UnityEngine
         string objectName;
         public string tag = "Untagged";
         public int layer;
-        internal bool activeSelf = true, prefab;
+        internal bool prefab;
         internal List<Component> components = new List<Component>();
 
         public GameObject(string name = "GameObject", params Type[] types)
@@ -63,6 +63,7 @@ namespace UnityEngine
         public override string name { get { return objectName; } set { objectName = value; } }
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get; internal set; } = true;
 
         public bool activeInHierarchy
         {
