@@ -32,7 +32,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
     }
 
     public static class Physics2D
@@ -81,8 +80,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Tell(a, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
-                    Tell(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
+                    Tell(a, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
+                    Tell(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
                 }
             }
             foreach (var (a, b) in contacts.Where(p => !now.Contains(p) && !now.Contains((p.Item2, p.Item1))).ToList())
