@@ -50,11 +50,16 @@ namespace UnityEngine
         /// <summary>Forgets the loaded scene, the time and the keys: a fresh start of the application.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in objects.ToList()) DestroyNow(g);
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); Physics2D.contacts.Clear();
+            Unload();
             Time.time = 0; Time.frameCount = 0; Time.timeScale = 1; Input.Clear();
             Application.platform = RuntimePlatform.LinuxPlayer; Application.hasQuit = false;
             requested = null; scene = null;
+        }
+
+        static void Unload()
+        {
+            foreach (GameObject g in objects.ToList()) DestroyNow(g);
+            objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); Physics2D.contacts.Clear();
         }
 
         internal static AsyncOperation Request(string name)
@@ -68,8 +73,7 @@ namespace UnityEngine
         /// <summary>Destroys the loaded scene's objects and builds the named one.</summary>
         public static void LoadScene(string name)
         {
-            foreach (GameObject g in objects.ToList()) DestroyNow(g);
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); Physics2D.contacts.Clear();
+            Unload();
             building = true;
             try { scenes[name](); } finally { building = false; }
             scene = name;
@@ -117,7 +121,7 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<MonoBehaviour> Scripts() { return Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList(); }
+        static IEnumerable<MonoBehaviour> Scripts() { return Object.FindObjectsOfType<MonoBehaviour>(); }
 
         static bool Running(Behaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
 

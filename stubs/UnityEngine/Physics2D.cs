@@ -40,7 +40,7 @@ namespace UnityEngine
 
         static List<Collider2D> Colliders()
         {
-            return Engine.Live().SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
         }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
@@ -57,7 +57,7 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            foreach (Rigidbody2D body in Engine.Live().SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
                 body.transform.position = body.transform.position + (Vector3)(body.velocity * Time.deltaTime);
 
             var now = new HashSet<(Collider2D, Collider2D)>();
