@@ -50,12 +50,16 @@ public static class Program
         for (int i = 0; i < Math.Round(seconds * 60); i++) Engine.Step(1 / 60f);
     }
 
-    /// <summary>Carries out one command, then steps a frame, as an input takes one; answers an error
-    /// text when it can't.</summary>
+    /// <summary>Carries out one command, then steps a frame, as an input takes one, and on until a scene
+    /// that was loaded has started; answers an error text when it can't, or the exception that a
+    /// handler threw.</summary>
     public static string Run(string command)
     {
-        string error = Command(command);
-        if (error == null) Engine.Step(1 / 60f);
+        string error;
+        try { error = Command(command); }
+        catch (Exception e) { return (e.InnerException ?? e).ToString(); }
+        if (error == null)
+            do Engine.Step(1 / 60f); while (Engine.loaded);
         return error;
     }
 
@@ -75,10 +79,14 @@ public static class Program
                 button.PlayLevel();
                 return null;
             case "slider":
-                UnityEngine.Object.FindObjectsOfType<Slider>().First(s => s.name == arg).value = float.Parse(words[2], CultureInfo.InvariantCulture);
+                var slider = UnityEngine.Object.FindObjectsOfType<Slider>().FirstOrDefault(s => s.name == arg);
+                if (slider == null) return "no slider " + arg;
+                slider.value = float.Parse(words[2], CultureInfo.InvariantCulture);
                 return null;
             case "click":
-                UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == arg).onClick.Invoke();
+                var clicked = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == arg);
+                if (clicked == null) return "no button " + arg;
+                clicked.onClick.Invoke();
                 return null;
             case "key":
                 Input.Press(Enum.Parse<KeyCode>(arg));
@@ -86,12 +94,17 @@ public static class Program
             case "platform":
                 Application.platform = Enum.Parse<RuntimePlatform>(arg);
                 return null;
+            case "account":
+                AndroidJavaObject.accountName = arg;
+                AndroidJavaObject.accountEmail = words[2];
+                return null;
         }
-        // A handler that the scene's buttons and touch controls call, on the script that has it.
+        // Any non-private method of a live script, by its name and number of arguments.
         foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
-            MethodInfo method = script.GetType().GetMethod(words[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method == null || method.IsPrivate || method.GetParameters().Length != words.Length - 1) continue;
+            MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == words[0] && !m.IsPrivate && m.GetParameters().Length == words.Length - 1);
+            if (method == null) continue;
             method.Invoke(script, method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
             return null;
         }

@@ -152,7 +152,10 @@ public static class Scenes
         manager.Die = Engine.MakePrefab(new GameObject("Die", typeof(SpriteRenderer)));
         manager.SwampPosition = Obj("SwampPosition", null, 1, -4.5f).transform;
         manager.auEmptyAttack = new AudioClip();
-        manager.Maps = new List<GameObject> { Map1(), Map2() };
+        // Level 1, then the plain map for each other level that the level select offers.
+        manager.Maps = new List<GameObject> { Map1() };
+        var plain = Map2();
+        for (int level = 2; level <= 30; level++) manager.Maps.Add(plain);
 
         Player();
     }
@@ -160,7 +163,6 @@ public static class Scenes
     static void Player()
     {
         var player = Obj("Player", null, 0, 0, typeof(DemoScene), typeof(CharacterController2D), typeof(SpriteRenderer), typeof(Rigidbody2D));
-        player.tag = "Player";
         player.layer = PlayerLayer;
         Box(player, 0.6f, 0.9f, true);
         var feet = Obj("Feet", player, 0, -0.5f, typeof(HurtEnemyOnContact));
@@ -173,7 +175,8 @@ public static class Scenes
 
         var shot = new GameObject("Shot", typeof(ShotScript), typeof(Rigidbody2D));
         shot.tag = "Shot";
-        Box(shot, 0.3f, 0.3f, false);
+        // Tall enough to hit a ground enemy from wherever the player comes to rest on the ground.
+        Box(shot, 0.3f, 0.6f, false);
         shot.GetComponent<ShotScript>().speed = 6;
         shot.GetComponent<ShotScript>().effect = Effect();
         demo.shot = Engine.MakePrefab(shot);
@@ -186,12 +189,11 @@ public static class Scenes
         return Engine.MakePrefab(effect);
     }
 
-    static BoxCollider2D Box(GameObject go, float width, float height, bool trigger)
+    static void Box(GameObject go, float width, float height, bool trigger)
     {
         var box = go.GetComponent<BoxCollider2D>() ?? go.AddComponent<BoxCollider2D>();
         box.size = new Vector2(width, height);
         box.isTrigger = trigger;
-        return box;
     }
 
     static GameObject Solid(string name, GameObject map, float x, float y, float width, float height, int layer)
@@ -218,8 +220,8 @@ public static class Scenes
         return Engine.MakePrefab(map);
     }
 
-    // Level 1: ground with a gap under the hiding bridge, two bricks, items, a trap, a platform and
-    // the enemies, each kept in its pen by walls.
+    // Level 1: ground with a gap under the hiding bridge, two bricks (a step beside the item brick to
+    // climb onto it), items, a trap, a platform and the enemies, each kept in its pen by walls.
     static GameObject Map1()
     {
         var map = Map("Map1", 40);
@@ -228,6 +230,7 @@ public static class Scenes
         foreach (float x in new[] { 8.5f, 12.5f, 13f, 17f, 21f, 25f, 25.5f, 29f })
             Solid("Wall", map, x, -4, 0.4f, 2, Wall);
 
+        Solid("Step", map, 2, -4.25f, 1, 1.5f, Ground);
         var brick = Solid("Brick", map, 3, -2.5f, 1, 1, Ground).AddComponent<BrickScript>();
         brick.tag = "Brick";
         brick.gameObject.AddComponent<SpriteRenderer>();
@@ -338,8 +341,6 @@ public static class Scenes
     static void Hedgehog(GameObject map, float x, float y)
     {
         var move = Enemy("Hedgehog", map, x, y, 0.4f, typeof(Move), typeof(Rigidbody2D)).GetComponent<Move>();
-        move.monterType = Utils.MonterType.Hedgehog;
-        move.Health = 1;
         move.speed = 1;
         move.floorCheck = Obj("FloorCheck", move.gameObject, -1, -1).transform;
         move.wallCheck = Obj("WallCheck", move.gameObject, -1, 0).transform;

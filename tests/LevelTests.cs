@@ -35,8 +35,8 @@ public class LevelTests : GameTest
         Run("DoRight true", "wait 0.5", "DoRight false");
         Assert.True(player.transform.position.x > 2.5f);
         Assert.True(player.transform.localScale.x > 0);
-        Run("DoLeft true", "wait 0.25", "DoLeft false");
-        Assert.True(player.transform.position.x < 2.5f);
+        Run("DoLeft true", "wait 0.5", "DoLeft false");
+        Assert.True(player.transform.position.x < 1.4f);
         Assert.True(player.transform.localScale.x < 0);
 
         float x = player.transform.position.x;

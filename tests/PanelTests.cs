@@ -83,9 +83,11 @@ public class PanelTests : GameTest
         WaitForScene(Utils.GAME_PLAY_SCENE_NAME);
         Assert.Equal("Lv : 2", Text("Level"));
         Assert.Equal("50", Text("ScoreText"));
+        DataStorage.put(Utils.KEY_OPEN_LEVEL, "30");
+        DataStorage.put(Utils.KEY_SELECTED_LEVEL, "30");
         Run("FinishClick", "NextLevelClick");
-        Assert.Equal("2", DataStorage.get(Utils.KEY_OPEN_LEVEL));
-        Assert.Equal("2", DataStorage.get(Utils.KEY_SELECTED_LEVEL));
+        Assert.Equal("30", DataStorage.get(Utils.KEY_OPEN_LEVEL));
+        Assert.Equal("30", DataStorage.get(Utils.KEY_SELECTED_LEVEL));
 
         DataStorage.put(Utils.LIFE_DEFAULT, "1");
         Run("wait 3.5", "FinishClick", "FinishReplayClick");

@@ -12,8 +12,10 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>The state that it was last told to play.</summary>
+        /// <summary>The state that it was last told to play since it was last enabled.</summary>
         public string state;
+
+        void OnEnable() { state = null; }
 
         public void Play(string stateName) { state = stateName; }
     }

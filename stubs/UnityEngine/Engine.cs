@@ -37,6 +37,9 @@ namespace UnityEngine
 
         public static string scene { get; private set; }
 
+        /// <summary>A scene was loaded and its scripts have not started yet.</summary>
+        public static bool loaded { get; private set; }
+
         /// <summary>The active objects of the loaded scene.</summary>
         public static IEnumerable<GameObject> Live() { return objects.Where(g => g.activeInHierarchy).ToList(); }
 
@@ -77,6 +80,7 @@ namespace UnityEngine
             building = true;
             try { scenes[name](); } finally { building = false; }
             scene = name;
+            loaded = true;
             foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) Activate(g);
         }
 
@@ -94,6 +98,7 @@ namespace UnityEngine
             Time.frameCount++;
             foreach (MonoBehaviour m in Scripts())
                 if (!m.started && Running(m)) { m.started = true; Send(m, "Start"); }
+            loaded = false;
             Physics2D.Step();
             Message("Update");
             foreach (Coroutine c in coroutines.ToList())
@@ -281,12 +286,6 @@ namespace UnityEngine
             {
                 var n = (Array)a.Clone();
                 for (int i = 0; i < n.Length; i++) n.SetValue(Remap(a.GetValue(i), map), i);
-                return n;
-            }
-            if (value is IList l && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
-            {
-                var n = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in l) n.Add(Remap(item, map));
                 return n;
             }
             return value;

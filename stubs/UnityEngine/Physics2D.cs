@@ -11,16 +11,15 @@ namespace UnityEngine
         public Vector2 velocity;
     }
 
-    /// <summary>Every collider here is a box of size (scaled by the object) around its offset.</summary>
+    /// <summary>Every collider here is a box of size (scaled by the object) around its object's position.</summary>
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         public Vector2 size = new Vector2(1, 1);
 
         internal Vector2 Min { get { return Center - Half; } }
         internal Vector2 Max { get { return Center + Half; } }
-        Vector2 Center { get { Vector3 s = transform.lossyScale; return transform.position + new Vector3(offset.x * s.x, offset.y * s.y); } }
+        Vector2 Center { get { return transform.position; } }
         Vector2 Half { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
     }
 

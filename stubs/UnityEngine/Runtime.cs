@@ -110,7 +110,6 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string text = "", error;
-        public bool isDone = true;
 
         public WWW(string url)
         {
