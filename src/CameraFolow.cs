@@ -16,9 +16,6 @@ public class CameraFolow : MonoBehaviour {
 	}
 
 	void LateUpdate() {
-		if(player == null || bonus == null) {
-			return;
-		}
 		Vector3 center = bonus.transform.position;
 		float x = Mathf.Clamp(player.position.x, center.x - bonus.size.x / 2, center.x + bonus.size.x / 2);
 		float y = Mathf.Clamp(player.position.y, center.y - bonus.size.y / 2, center.y + bonus.size.y / 2);

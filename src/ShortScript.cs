@@ -7,11 +7,13 @@ using UnityEngine;
 public class ShortScript : MonoBehaviour {
     public float speed;
 
-    void Start() {
+    void Start()
+    {
         Destroy(gameObject, 2);
     }
 
-    void UpdageVelocity(bool left) {
+    void UpdageVelocity(bool left)
+    {
         GetComponent<Rigidbody2D>().velocity = new Vector2(left ? -speed : speed, 0);
     }
 }

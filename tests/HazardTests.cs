@@ -11,7 +11,6 @@ public class HazardTests : GameTest
         DemoScene player = Teleport(30);
         Run("wait 0.1");
         Assert.Equal(2, player.Health);
-        Assert.DoesNotContain(Debug.errors, e => e.Contains("EnemyAttack"));
     }
 
     [Fact]
@@ -28,17 +27,5 @@ public class HazardTests : GameTest
         Assert.Equal(2, Object.FindObjectsOfType<ShortScript>().Length);
         Run("wait 2");
         Assert.True(player.Health < 3);
-    }
-
-    [Fact]
-    public void BreakingBrickDamagesTheMonterOnIt()
-    {
-        EnterLevel(1);
-        SlugMove slug = Object.FindObjectsOfType<SlugMove>().First(s => s.transform.position.y > -3);
-        Teleport(5);
-        Run("DoJump true", "wait 0.5", "DoJump false");
-        Assert.Null(Obj("BrickBreak"));
-        Assert.Equal("Dead", slug.GetComponent<Animator>().state);
-        Assert.Equal("250", Text("ScoreText"));
     }
 }

@@ -29,7 +29,7 @@ public class LeaderboardTests : GameTest
         Run("click btnNext", "wait 1");
         Assert.Equal(new[] { "P31" }, Rows());
         Assert.NotNull(Obj("btnPrev"));
-        Run("GoToPage -1", "wait 1");
+        Run("click btnPrev", "wait 1");
         Assert.Equal(30, Rows().Length);
 
         Run("click btnOk", "wait 0.1");
@@ -41,7 +41,6 @@ public class LeaderboardTests : GameTest
     [Fact]
     public void UnreachableServerOffersTheReloadButton()
     {
-        Post(5, "Ann", "a");
         int port = new System.Uri(server.url).Port;
         server.Dispose();
         Run("HighscoreClick", "wait 2");

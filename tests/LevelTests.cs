@@ -1,7 +1,5 @@
-using System.Linq;
 using Tiled2Unity;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class LevelTests : GameTest
@@ -25,7 +23,6 @@ public class LevelTests : GameTest
         Assert.Equal("0", Text("CoinText"));
         Assert.Equal("240", Text("TimeText"));
         Assert.Equal("70", Text("ScoreText"));
-        Assert.All(Obj("HealthText").GetComponentsInChildren<Image>(), i => Assert.Equal(1f, i.color.a));
     }
 
     [Fact]

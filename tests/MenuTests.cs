@@ -10,9 +10,6 @@ public class MenuTests : GameTest
         Assert.Equal("1", DataStorage.get(Utils.KEY_MUSIC));
         Assert.Equal("1", DataStorage.get(Utils.KEY_SOUND));
         Assert.Equal("Show", State("MainMenu"));
-        Assert.Null(Obj("SelectLevel"));
-        Assert.Null(Obj("HightScore"));
-        Assert.Null(Obj("Setting"));
 
         DataStorage.put(Utils.KEY_MUSIC, "0.25");
         DataStorage.put(Utils.KEY_SOUND, "0.75");

@@ -27,6 +27,7 @@ public class PartsTests : GameTest
         first.PlaySingle(a);
         Assert.Same(a, first.Sound.clip);
         Assert.True(first.Sound.isPlaying);
+        first.Sound.pitch = 2;
         first.RandomizeSfx(b);
         Assert.Same(b, first.Sound.clip);
         Assert.InRange(first.Sound.pitch, 0.8f, 1f);
@@ -72,7 +73,8 @@ public class PartsTests : GameTest
         burst.GetComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
         GameObject empty = Make(typeof(CFX_AutodestructWhenNoChildren));
         GameObject rotating = Make(typeof(CFX2_AutoRotate), typeof(CFX_Demo_RandomDir), typeof(TestScript));
-        rotating.GetComponent<CFX_Demo_RandomDir>().max = new Vector3(0, 0, 0);
+        rotating.GetComponent<CFX_Demo_RandomDir>().min = new Vector3(0, 0, 20);
+        rotating.GetComponent<CFX_Demo_RandomDir>().max = new Vector3(0, 0, 40);
         GameObject camera = Make(typeof(CFX_Demo_RotateCamera));
         camera.transform.position = new Vector3(10, 0, 0);
         camera.GetComponent<CFX_Demo_RotateCamera>().rotationCenter = Make().transform;
@@ -81,6 +83,7 @@ public class PartsTests : GameTest
         var child = new GameObject("Child", typeof(ParticleSystem));
         child.transform.parent = fix.transform;
         foreach (GameObject go in new[] { burst, empty, rotating, camera, fix }) go.SetActive(true);
+        Assert.InRange(rotating.transform.eulerAngles.z, 20, 40);
 
         Assert.False(child.GetComponent<ParticleSystem>().enableEmission);
         Run("wait 0.02");

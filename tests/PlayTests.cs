@@ -202,7 +202,7 @@ public class PlayTests : GameTest
         player.UpdateHealth();
         Assert.Equal(4, player.Health);
 
-        Find<DemoScene>().Shot = 11;
+        player.Shot = 10;
         Teleport(3);
         for (int i = 0; i < 2; i++) Run("DoJump true", "wait 0.3", "DoJump false", "wait 0.6");
         Transform shotItem = Obj("ShotItem(Clone)").transform;
@@ -211,6 +211,8 @@ public class PlayTests : GameTest
         Run("wait 0.05");
         Assert.Equal(11, player.Shot);
         Assert.Equal("440", Text("ScoreText"));
+        player.UpdateShot();
+        Assert.Equal(11, player.Shot);
     }
 
     [Fact]
@@ -227,6 +229,7 @@ public class PlayTests : GameTest
     {
         DemoScene player = EnterLevel(1);
         Transform brick = Obj("Brick").transform;
+        SlugMove slug = Object.FindObjectsOfType<SlugMove>().First(s => s.transform.position.y > -3);
         Teleport(3);
         Run("DoJump true", "wait 0.1");
         while (brick.position.y == -2.5f) Run("wait 0.02");
@@ -246,6 +249,8 @@ public class PlayTests : GameTest
         Assert.NotNull(Obj("BrickBreak"));
         Run("wait 0.12");
         Assert.Null(Obj("BrickBreak"));
+        Assert.Equal("Dead", slug.GetComponent<Animator>().state);
+        Assert.Equal("250", Text("ScoreText"));
         Run("wait 1.2");
         Assert.Null(Obj("Pieces(Clone)"));
     }
