@@ -17,9 +17,8 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 size = new Vector2(1, 1);
 
-        internal Vector2 Min { get { return Center - Half; } }
-        internal Vector2 Max { get { return Center + Half; } }
-        Vector2 Center { get { return transform.position; } }
+        internal Vector2 Min { get { return (Vector2)transform.position - Half; } }
+        internal Vector2 Max { get { return (Vector2)transform.position + Half; } }
         Vector2 Half { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
     }
 
