@@ -61,7 +61,7 @@ public class BeeMove : MonoBehaviour {
 						heal = 0;
 				}
 
-				if (heal == 0) {
+				if (heal == 0 && !dead) {
 						anim.Play ("Dead");
 
 						GetComponent<KillerPlayer> ().levelManager.UpdateScore (score);

@@ -175,8 +175,8 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public IEnumerator RespawnPlayerCoro(GameObject die) {
-		iTween.MoveTo (die, iTween.Hash ("y", die.transform.position.y + 1.5f, "time", 0.8f, "easyType", iTween.EaseType.easeInBounce));
-		iTween.MoveTo (die, iTween.Hash ("y", -8f, "delay", 0.4f, "time", 1.2f, "easyType", iTween.EaseType.easeInOutBack));
+		iTween.MoveTo (die, iTween.Hash ("y", die.transform.position.y + 1.5f, "time", 0.8f, "easeType", iTween.EaseType.easeInBounce));
+		iTween.MoveTo (die, iTween.Hash ("y", -8f, "delay", 0.4f, "time", 1.2f, "easeType", iTween.EaseType.easeInOutBack));
 		yield return new WaitForSeconds (1.4f);
 
 		int life = int.Parse (DataStorage.get (Utils.LIFE_DEFAULT));

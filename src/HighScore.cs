@@ -250,7 +250,10 @@ public class HighScore : MonoBehaviour {
 	}
 
 	void ShowData() {
-		page = ((int.Parse(ListPlayer[0].Pos)) / 30) + 1;
+		for(int i = 0; i < Content.transform.childCount; i++) {
+			Destroy(Content.transform.GetChild(i).gameObject);
+		}
+		if(ListPlayer.Count > 0) page = ((int.Parse(ListPlayer[0].Pos)) / 30) + 1;
 		float width = ItemPlayer.GetComponent<RectTransform>().rect.width;
 		float height = ListPlayer.Count * ItemPlayer.GetComponent<RectTransform>().rect.height + (2 * dis_y);
 		Content.sizeDelta = new Vector2(width, height);
@@ -337,7 +340,7 @@ public class HighScore : MonoBehaviour {
 		{
 			Name = "Player";
 		}
-		url_up = string.Format(Global.url_up,PlayerPrefs.GetInt(Global._pf_max_score), Name.Replace(" ", "%20"), SystemInfo.deviceUniqueIdentifier, Email.Replace(" ", "%20"), Global.id);
+		url_up = string.Format(Global.url_up,PlayerPrefs.GetInt(Global._pf_max_score), System.Uri.EscapeDataString(Name), SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(Email), Global.id);
 		StartCoroutine(PostHightScore(url_up));
 	}
 }

@@ -29,7 +29,7 @@ public class PathMove : MonoBehaviour {
             {
                 direction = -1;
             }
-            index += direction;
+            index = Mathf.Clamp(index + direction, 0, Points.Length - 1);
         }
         
     }

@@ -50,7 +50,7 @@ public class SlugMove : MonoBehaviour
         {
             heal = 0;
         }
-        if (heal == 0)
+        if (heal == 0 && !dead)
         {
             anim.Play("Dead");
             GetComponent<KillerPlayer>().levelManager.UpdateScore(score);

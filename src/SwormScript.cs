@@ -99,7 +99,7 @@ public class SwormScript : MonoBehaviour
         {
             heal = 0;
         }
-        if (heal == 0)
+        if (heal == 0 && !dead)
         {
             anim.Play("Dead");
             // Points are added once at the moment heal reaches zero, for example 180 with the

@@ -235,7 +235,7 @@ public class UIManager : MonoBehaviour
 
         // Game over stores 0 under KEY_SCORE, whereas FinishEvent stores the current score.
         DataStorage.put(Utils.KEY_SCORE, string.Empty + 0);
-        yield return new WaitForSeconds(2);
+        yield return new WaitForSecondsRealtime(2);
         GameOver.GetComponent<Animator>().Play("Show");
         yield return new WaitForSeconds(2);
     }
@@ -321,7 +321,7 @@ public class UIManager : MonoBehaviour
 
         // The score is kept for the next level, unlike on game over.
         DataStorage.put(Utils.KEY_SCORE, string.Empty + ScoreText.text);
-        yield return new WaitForSeconds(2);
+        yield return new WaitForSecondsRealtime(2);
         Finish.GetComponent<Animator>().Play("Show");
         yield return new WaitForSeconds(2);
     }
@@ -483,7 +483,7 @@ public class UIManager : MonoBehaviour
     }
     /// <summary>
     /// The arguments fill Global.url_up in this order: max score, username, device id, name,
-    /// Global.id. Only spaces are encoded.
+    /// Global.id. Name and username are escaped for the query string.
     /// </summary>
     public void UpHightScore()
     {
@@ -500,7 +500,7 @@ public class UIManager : MonoBehaviour
         }
 
 
-        handleURLUpdate = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), username.Replace(" ", "%20"), SystemInfo.deviceUniqueIdentifier, name.Replace(" ", "%20"), Global.id);
+        handleURLUpdate = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), System.Uri.EscapeDataString(username), SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(name), Global.id);
         StartCoroutine(PostHightScore(handleURLUpdate));
     }
     #endregion

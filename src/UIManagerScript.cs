@@ -193,9 +193,8 @@ public class UIManagerScript : MonoBehaviour
         //bat su kien back cua android
         if (Application.platform == RuntimePlatform.Android)
         {
-            // GetKey is true on every frame the key is held, so ExitClick runs on each of those
-            // frames.
-            if (Input.GetKey(KeyCode.Escape))
+            // GetKeyDown is true only on the frame the key goes down, so ExitClick runs once a press.
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 ExitClick();
                 return;

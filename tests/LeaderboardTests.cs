@@ -68,7 +68,7 @@ public class LeaderboardTests : GameTest
         for (int i = 1; i <= 31; i++) Post(1000 - i, "P" + i, i == 31 ? SystemInfo.deviceUniqueIdentifier : "m" + i);
         Run("HighscoreClick", "wait 2", "SearchStage", "wait 1");
         Assert.Equal(2, Find<HighScore>().page);
-        Assert.Equal("P31", Rows().Last());
+        Assert.Equal(new[] { "P31" }, Rows());
     }
 
     [Fact]

@@ -57,6 +57,8 @@ public class PanelTests : GameTest
         Assert.Equal("HighScore: 200", Board("GameOver", 1));
         Assert.Equal("0", DataStorage.get(Utils.KEY_SCORE));
         Assert.Equal("200", new WWW(Global.url_get + SystemInfo.deviceUniqueIdentifier).text);
+        Run("wait 2.1");
+        Assert.Equal("Show", State("GameOver"));
 
         Run("GameOverReplayClick");
         WaitForScene(Utils.GAME_PLAY_SCENE_NAME);
@@ -78,6 +80,8 @@ public class PanelTests : GameTest
         Assert.Equal("Score: 50", Board("Finish", 0));
         Assert.Equal("HighScore: 50", Board("Finish", 1));
         Assert.Equal("50", DataStorage.get(Utils.KEY_SCORE));
+        Run("wait 2.1");
+        Assert.Equal("Show", State("Finish"));
 
         Run("NextLevelClick");
         WaitForScene(Utils.GAME_PLAY_SCENE_NAME);

@@ -40,7 +40,7 @@ public class PlayTests : GameTest
         EnterLevel(1);
         SlugMove slug = Enemy<SlugMove>("Slug");
         Teleport(slug.transform.position.x - 1.5f);
-        Run("DoRight true", "DoRight false", "DoAttack true", "DoAttack false", "wait 0.3");
+        Run("DoRight true", "DoRight false", "DoAttack true", "DoAttack false", "DoAttack true", "DoAttack false", "wait 0.3");
         Teleport(2);
         Assert.Null(Find<ShotScript>());
         Assert.NotNull(Obj("Effect(Clone)"));
@@ -62,7 +62,7 @@ public class PlayTests : GameTest
         {
             Transform enemy = Obj(name).transform;
             Teleport(enemy.position.x - 1.2f, enemy.position.y);
-            Run("DoRight true", "DoRight false", "DoAttack true", "DoAttack false", "wait 0.3");
+            Run("DoRight true", "DoRight false", "DoAttack true", "DoAttack false", "DoAttack true", "DoAttack false", "wait 0.3");
             Assert.Equal("Dead", enemy.GetComponent<Animator>().state);
         }
         Assert.Equal("530", Text("ScoreText"));
@@ -291,6 +291,10 @@ public class PlayTests : GameTest
         var walked = new List<Transform>();
         for (int i = 0; i < 4 && points.MoveNext(); i++) walked.Add(points.Current);
         Assert.Equal(new[] { path.Points[0], path.Points[1], path.Points[0], path.Points[1] }, walked);
+        path.Points = new[] { path.Points[1] };
+        points = path.GetPaths();
+        Assert.True(points.MoveNext() && points.MoveNext());
+        Assert.Same(path.Points[0], points.Current);
         path.Points = new Transform[0];
         Assert.False(path.GetPaths().MoveNext());
     }

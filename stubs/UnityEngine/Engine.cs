@@ -95,6 +95,7 @@ namespace UnityEngine
         {
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
+            Time.realtime += dt;
             Time.frameCount++;
             foreach (MonoBehaviour m in Scripts())
                 if (!m.started && Running(m)) { m.started = true; Send(m, "Start"); }
@@ -102,7 +103,7 @@ namespace UnityEngine
             Physics2D.Step();
             Message("Update");
             foreach (Coroutine c in coroutines.ToList())
-                if (c.frame < Time.frameCount && (c.current is WaitForSeconds ? Time.time >= c.until : true)) Advance(c);
+                if (c.frame < Time.frameCount && (c.current is WaitForSeconds ? Time.time >= c.until : c.current is WaitForSecondsRealtime r ? Time.realtime >= r.until : true)) Advance(c);
             foreach (Pending p in invokes.Where(p => Time.time >= p.at).ToList())
             {
                 invokes.Remove(p);

@@ -92,6 +92,7 @@ namespace UnityEngine
         // Math.Round rounds half to even, as Unity's RoundToInt does.
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+        public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp01(float value) { return Clamp(value, 0, 1); }
 

@@ -14,6 +14,8 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
+        /// <summary>Unscaled game time, which runs on while timeScale is 0.</summary>
+        internal static float realtime;
     }
 
     public enum KeyCode { Escape }
@@ -103,6 +105,13 @@ namespace UnityEngine
         internal float seconds;
 
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public class WaitForSecondsRealtime
+    {
+        internal float until;
+
+        public WaitForSecondsRealtime(float seconds) { until = Time.realtime + seconds; }
     }
 
     /// <summary>Makes its HTTP GET at once; error is set when the request fails or answers an error status.</summary>
