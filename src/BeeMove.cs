@@ -91,7 +91,7 @@ public class BeeMove : MonoBehaviour {
 		{
 				// The popup spawns one unit above the bee, moves 0.4 up and 2 back in z over 1s,
 				// then is destroyed.
-				GameObject go = Instantiate (ScoreText, new Vector3(transform.position.x, transform.position.y +1 , transform.position.z), Quaternion.identity) as GameObject;
+				GameObject go = Instantiate (ScoreText, new Vector3(transform.position.x, transform.position.y +1 , transform.position.z), Quaternion.identity);
 				go.GetComponent<TextMesh> ().text = "" + score;
 				iTween.MoveTo (go ,iTween.Hash ("position",new Vector3(go.transform.position.x, go.transform.position.y + 0.4f, go.transform.position.z -2f), "time",1f));	
 				yield return new WaitForSeconds (1);

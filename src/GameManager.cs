@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour {
 				Destroy(tm.gameObject);
 			}
 		}
-		GameObject fo = Instantiate(Maps[selectLvl - 1], Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject fo = Instantiate(Maps[selectLvl - 1], Vector3.zero, Quaternion.identity);
 		
 		float MapWidth = fo.GetComponent<TiledMap>().MapWidthInPixels * 0.01f;
 		float MapHeight = fo.GetComponent<TiledMap>().MapHeightInPixels * 0.01f;
@@ -170,7 +170,7 @@ public class GameManager : MonoBehaviour {
 	
 	public void RespawnPlayer() {
 		player.gameObject.SetActive (false);
-		GameObject g = Instantiate(Die, player.transform.position, Quaternion.identity) as GameObject;
+		GameObject g = Instantiate(Die, player.transform.position, Quaternion.identity);
 		StartCoroutine(RespawnPlayerCoro (g));
 	}
 

@@ -124,7 +124,7 @@ public class HighScore : MonoBehaviour {
 			XDocument doc = XDocument.Parse(www.text);
 			string str_count = doc
 				.Descendants("results")
-					.Select(x => (string) x.Attribute("count").Value)
+					.Select(x => x.Attribute("count").Value)
 						.ToList()[0];
 			count = int.Parse(str_count);
 			countpage = (count + 29) / 30;
@@ -132,12 +132,12 @@ public class HighScore : MonoBehaviour {
 
 
 			IEnumerable<InfoPlayer> gt = doc.Descendants("items").Select (x => new InfoPlayer{
-				Id = (string)x.Element("id").Value,
-				Name = (string)x.Element("name").Value, 
-				Score = (string)x.Element("score").Value,
-				Email = (string)x.Element("email").Value,
-				Mark = (string)x.Element("mark").Value,
-				Pos =(string)x.Element("pos").Value
+				Id = x.Element("id").Value,
+				Name = x.Element("name").Value, 
+				Score = x.Element("score").Value,
+				Email = x.Element("email").Value,
+				Mark = x.Element("mark").Value,
+				Pos = x.Element("pos").Value
 			});
 			ListPlayer = gt.ToList();
 			message.text = string.Format("{0} Players", ListPlayer.Count);
@@ -167,7 +167,7 @@ public class HighScore : MonoBehaviour {
 				XDocument doc = XDocument.Parse(www.text);
 				if((PlayerPrefs.GetInt(Global._pf_my_page)) == searchpage)
 				{
-					string str_score = doc.Descendants("items").Select (x => (string)x.Element("score").Value).Take(1).ToArray()[0];
+					string str_score = doc.Descendants("items").Select (x => x.Element("score").Value).Take(1).ToArray()[0];
 					int score = int.Parse(str_score);
 					if(score > (PlayerPrefs.GetInt(Global._pf_max_score)))
 					{
@@ -177,15 +177,15 @@ public class HighScore : MonoBehaviour {
 					}
 				}
 
-				List<InfoPlayer> item = doc.Descendants("items").Where(x => (string)x.Element("mark").Value == mark)
+				List<InfoPlayer> item = doc.Descendants("items").Where(x => x.Element("mark").Value == mark)
 					.Select (x => new InfoPlayer
 					         {
-					Id = (string)x.Element("id").Value,
-					Name = (string)x.Element("name").Value, 
-					Score = (string)x.Element("score").Value,
-					Email = (string)x.Element("email").Value,
-					Mark = (string)x.Element("mark").Value,
-					Pos =(string)x.Element("pos").Value
+					Id = x.Element("id").Value,
+					Name = x.Element("name").Value, 
+					Score = x.Element("score").Value,
+					Email = x.Element("email").Value,
+					Mark = x.Element("mark").Value,
+					Pos = x.Element("pos").Value
 				}).ToList();
 
 				if(item.Count > 0)
@@ -193,12 +193,12 @@ public class HighScore : MonoBehaviour {
 					page = searchpage;
 					ListPlayer.Clear();
 					ListPlayer = doc.Descendants("items").Select (x => new InfoPlayer{
-						Id = (string)x.Element("id").Value,
-						Name = (string)x.Element("name").Value, 
-						Score = (string)x.Element("score").Value,
-						Email = (string)x.Element("email").Value,
-						Mark = (string)x.Element("mark").Value,
-						Pos = (string)x.Element("pos").Value
+						Id = x.Element("id").Value,
+						Name = x.Element("name").Value, 
+						Score = x.Element("score").Value,
+						Email = x.Element("email").Value,
+						Mark = x.Element("mark").Value,
+						Pos = x.Element("pos").Value
 					}).ToList();
 					ShowData();
 				}else{

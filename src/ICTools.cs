@@ -6,7 +6,7 @@ public class ICTools : MonoBehaviour
 	}
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = GameObject.Instantiate(prefab) as GameObject;
+		GameObject go = GameObject.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			Transform t = go.transform;

@@ -142,7 +142,7 @@ public class SlugMove : MonoBehaviour
     {
         // The score text spawns one unit above the enemy, drifts 0.4 up and 2 toward the camera
         // over one second, then is destroyed.
-        GameObject go = Instantiate(Text, new Vector3(transform.position.x, transform.position.y + 1, transform.position.z), Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(Text, new Vector3(transform.position.x, transform.position.y + 1, transform.position.z), Quaternion.identity);
         go.GetComponent<TextMesh>().text = "" + score;
         iTween.MoveTo(go, iTween.Hash("position", new Vector3(go.transform.position.x, go.transform.position.y + 0.4f, go.transform.position.z - 2),
             "time", 1f));

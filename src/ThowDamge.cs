@@ -46,7 +46,7 @@ public class ThowDamge : MonoBehaviour {
             if (Time.time - lastStep > timeBetweenSteps)
             {
                 lastStep = Time.time;
-                GameObject short1 = Instantiate(Short, attack.transform.position, Quaternion.identity) as GameObject;
+                GameObject short1 = Instantiate(Short, attack.transform.position, Quaternion.identity);
                 if (gameObject.transform.localScale.x < 0)
                 {
                     // The spawned shot must handle UpdageVelocity; false is sent when facing right.
