@@ -105,8 +105,7 @@ public class HighScore : MonoBehaviour {
 			message.text = "Internet connection problems! Please check again!";
 			ButtonLoad.SetActive(true);
 		}else{
-			string str_score = www.text;
-			myscore = int.Parse(str_score);
+			myscore = int.Parse(www.text);
 		}
 	}
 
@@ -131,15 +130,14 @@ public class HighScore : MonoBehaviour {
 			StartCoroutine(GetMyScore(url_myscore+mark));
 
 
-			IEnumerable<InfoPlayer> gt = doc.Descendants("items").Select (x => new InfoPlayer{
+			ListPlayer = doc.Descendants("items").Select (x => new InfoPlayer{
 				Id = x.Element("id").Value,
 				Name = x.Element("name").Value, 
 				Score = x.Element("score").Value,
 				Email = x.Element("email").Value,
 				Mark = x.Element("mark").Value,
 				Pos = x.Element("pos").Value
-			});
-			ListPlayer = gt.ToList();
+			}).ToList();
 			message.text = string.Format("{0} Players", ListPlayer.Count);
 			ShowData();
 		}
@@ -268,8 +266,6 @@ public class HighScore : MonoBehaviour {
 
 			StartCoroutine(finish(0, img, ListPlayer[i], (i == ListPlayer.Count - 1 ? true : false)));
 		}
-
-		float last_pos_y = ((ListPlayer.Count) * dis_y) + pos_y;
 	}
 
 	IEnumerator finish(float value, Image img, InfoPlayer _player, bool last = false)

@@ -51,8 +51,8 @@ public class UIManagerScript : MonoBehaviour
 
     private void InitForm()
     {        
-        string name = HighScore.getName();
-        string em = HighScore.getEmail();
+        HighScore.getName();
+        HighScore.getEmail();
          
         MainMenu.SetActive(true);
         MainMenu.GetComponent<Animator>().Play("Show");
