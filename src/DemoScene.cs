@@ -66,7 +66,7 @@ public class DemoScene : MonoBehaviour {
 		body.velocity = new Vector2(x, y);
 
 		// One shot per press of attack.
-		if(attack && !attacked && manager.ShotsFull()) {
+		if(attack && !attacked && manager.HasShots()) {
 			Instantiate(shot, transform.position, Quaternion.identity);
 			manager.UpdateShotAttack();
 		}

@@ -30,7 +30,7 @@ public class GameManager : MonoBehaviour {
 
 	private float initTime;
 
-	private bool tt;
+	private bool invincible;
 
 	private void Start() {
 		initTime = Time.time;
@@ -82,7 +82,7 @@ public class GameManager : MonoBehaviour {
 			player.Health = 0;
 		}
 
-		if(!tt) {
+		if(!invincible) {
 			if(player.Health > 0) {
 				player.Health -= damage;
 			}
@@ -100,7 +100,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private IEnumerator ReAttack(float count) {
-		tt = true;
+		invincible = true;
 		Color tmp = player.GetComponent<SpriteRenderer>().color;
 		for(int i = 0; i < 4; i++) {
 			tmp.a = 0.5f;
@@ -110,7 +110,7 @@ public class GameManager : MonoBehaviour {
 			player.GetComponent<SpriteRenderer>().color= tmp;
 			yield return new WaitForSeconds(count/4);
 		}
-		tt = false;
+		invincible = false;
 	}
 
 	private void InitUI() {
@@ -153,7 +153,7 @@ public class GameManager : MonoBehaviour {
 		Ui.UIShotUpdate(player.Shot);
 	}
 
-	public bool ShotsFull() {
+	public bool HasShots() {
 		if(player.Shot > 0){
 			return true;
 		}

@@ -175,7 +175,7 @@ public class HighScore : MonoBehaviour {
 					}
 				}
 
-				List<InfoPlayer> item = doc.Descendants("items").Where(x => x.Element("mark").Value == mark)
+				List<InfoPlayer> found = doc.Descendants("items").Where(x => x.Element("mark").Value == mark)
 					.Select (x => new InfoPlayer
 					         {
 					Id = x.Element("id").Value,
@@ -186,7 +186,7 @@ public class HighScore : MonoBehaviour {
 					Pos = x.Element("pos").Value
 				}).ToList();
 
-				if(item.Count > 0)
+				if(found.Count > 0)
 				{
 					page = searchpage;
 					ListPlayer.Clear();
@@ -264,11 +264,11 @@ public class HighScore : MonoBehaviour {
 			img.fillOrigin = ((i % 2) == 0 ? 0 : 1);
 
 
-			StartCoroutine(finish(0, img, ListPlayer[i], (i == ListPlayer.Count - 1 ? true : false)));
+			StartCoroutine(ShowItem(0, img, ListPlayer[i], (i == ListPlayer.Count - 1 ? true : false)));
 		}
 	}
 
-	IEnumerator finish(float value, Image img, InfoPlayer _player, bool last = false)
+	IEnumerator ShowItem(float value, Image img, InfoPlayer _player, bool last = false)
 	{
 		float delta = Time.deltaTime * 4;
 		yield return new WaitForSeconds(Time.deltaTime);
@@ -276,7 +276,7 @@ public class HighScore : MonoBehaviour {
 		{
 			value += delta;
 			img.fillAmount = value;
-			StartCoroutine(finish(value, img,_player, last));
+			StartCoroutine(ShowItem(value, img,_player, last));
 		}else{
 			Text Stage = img.transform.FindChild("Stage").GetComponent<Text>();
 			Text Name = img.transform.FindChild("Name").GetComponent<Text>();

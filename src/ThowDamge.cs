@@ -9,8 +9,8 @@ public class ThowDamge : MonoBehaviour {
     public float radiusAttack;
     public LayerMask whatIsAttack;
     private bool hitAttack;
-    private float lastStep;
-    private float timeBetweenSteps = 1;
+    private float lastShot;
+    private float timeBetweenShots = 1;
 
     // Update is called once per frame
     void Update()
@@ -42,19 +42,19 @@ public class ThowDamge : MonoBehaviour {
         // Requires SlugMove on this object; a stopped slug never fires.
         if (GetComponent<SlugMove>().speed != 0)
         {
-            // At most one shot per timeBetweenSteps, one second.
-            if (Time.time - lastStep > timeBetweenSteps)
+            // At most one shot per timeBetweenShots, one second.
+            if (Time.time - lastShot > timeBetweenShots)
             {
-                lastStep = Time.time;
-                GameObject short1 = Instantiate(Short, attack.transform.position, Quaternion.identity);
+                lastShot = Time.time;
+                GameObject shot = Instantiate(Short, attack.transform.position, Quaternion.identity);
                 if (gameObject.transform.localScale.x < 0)
                 {
                     // The spawned shot must handle UpdageVelocity; false is sent when facing right.
-                    short1.SendMessage("UpdageVelocity", false);
+                    shot.SendMessage("UpdageVelocity", false);
                 }
                 else
                 {
-                    short1.SendMessage("UpdageVelocity", true);
+                    shot.SendMessage("UpdageVelocity", true);
                 }
 
             }

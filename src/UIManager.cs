@@ -26,7 +26,7 @@ public class UIManager : MonoBehaviour
     public AudioClip auButton; //am thanh nut
     public AudioClip auFinish;
 
-    private DemoScene go;
+    private DemoScene player;
     GameManager manager;
     private SoundManager sound;
     private float startTime;
@@ -47,7 +47,7 @@ public class UIManager : MonoBehaviour
         // otherwise start frozen.
         Time.timeScale = 1;
         sound = FindObjectOfType<SoundManager>();
-        go = FindObjectOfType<DemoScene>();
+        player = FindObjectOfType<DemoScene>();
         manager = FindObjectOfType<GameManager>();
     }
 
@@ -447,27 +447,27 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void DoLeft(bool touch)
     {
-        go.left = touch;
+        player.left = touch;
     }
 
     public void DoRight(bool touch)
     {
-        go.right = touch;
+        player.right = touch;
     }
 
     public void DoJump(bool touch)
     {
-        go.jump = touch;
+        player.jump = touch;
     }
 
     public void DoDown(bool touch)
     {
-        go.down = touch;
+        player.down = touch;
     }
 
     public void DoAttack(bool touch)
     {
-        go.attack = touch;
+        player.attack = touch;
     }
     #endregion
 
@@ -482,8 +482,8 @@ public class UIManager : MonoBehaviour
 
     }
     /// <summary>
-    /// The arguments fill Global.url_up in this order: max score, username, device id, name,
-    /// Global.id. Name and username are escaped for the query string.
+    /// The arguments fill Global.url_up in this order: max score, username, device id, email,
+    /// Global.id. Email and username are escaped for the query string.
     /// </summary>
     public void UpHightScore()
     {
@@ -491,16 +491,16 @@ public class UIManager : MonoBehaviour
 
         string handleURLUpdate;
 
-        string name = PlayerPrefs.GetString(Global._pf_email);
+        string email = PlayerPrefs.GetString(Global._pf_email);
         string username = PlayerPrefs.GetString(Global._pf_email);
         if (string.IsNullOrEmpty(username))
         {
-            // The empty-email fallback applies to username only; name stays empty.
+            // The empty-email fallback applies to username only; email stays empty.
             username = "Player";
         }
 
 
-        handleURLUpdate = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), System.Uri.EscapeDataString(username), SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(name), Global.id);
+        handleURLUpdate = string.Format(Global.url_up, PlayerPrefs.GetInt(Global._pf_max_score), System.Uri.EscapeDataString(username), SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(email), Global.id);
         StartCoroutine(PostHightScore(handleURLUpdate));
     }
     #endregion
